@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Sreen : MonoBehaviour {
+
+    public int W;
+    public int H;
+    public int PR;
+
+    void Start () {
+	}
+}
