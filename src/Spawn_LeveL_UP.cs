@@ -119,7 +119,6 @@ public class Spawn_LeveL_UP : MonoBehaviour {
         if (Random_Number == Last_Spawn_Point)
         {
             Spawn();
-            Last_Spawn_Point = Random_Number;
         }
         else
             if (Random_Number != Last_Spawn_Point )

@@ -8,5 +8,6 @@ public class Sreen : MonoBehaviour {
     public int PR;
 
     void Start () {
+        Screen.SetResolution(W, H, Screen.fullScreen, PR);
 	}
 }
