@@ -40,6 +40,10 @@ public class Timer : MonoBehaviour {
             UI_Text.GetComponent<Text>().text = string.Format("{0:D2}", Minutes) + ":" + string.Format("{0:D2}", Seconds);
 
             yield return new WaitForSeconds(1);
+            if (Active == false)
+            {
+                yield break;
+            }
 
             Seconds--;
             // This borrows a minute, for example 01:00 becomes 00:59.

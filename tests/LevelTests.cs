@@ -173,7 +173,7 @@ public class LevelTests
     {
         Do("play", "wait 0.04");
         Cursor.lockState = CursorLockMode.Locked;
-        Do("call Game_Complite", "wait 0.1");
+        Do("call Game_Complite", "wait 1.1");
         Assert.True(Go("Complete").activeSelf);
         Assert.False(Of<FirstPersonController>("Player").enabled);
         Assert.Equal(CursorLockMode.None, Cursor.lockState);
