@@ -29,7 +29,7 @@ namespace UnityEngine
         }
 
         static readonly List<Routine> routines = new List<Routine>();
-        static List<(Collider, Collider)> pairs = new List<(Collider, Collider)>();
+        static HashSet<(Collider, Collider)> pairs = new HashSet<(Collider, Collider)>();
 
         // Clears the scene and builds scene index from the builders the host registered.
         public static void Load(int index)
@@ -162,7 +162,7 @@ namespace UnityEngine
                 b.transform.position += b.velocity * delta;
             }
             var cs = All<Collider>().Where(Live).ToList();
-            var now = new List<(Collider, Collider)>();
+            var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < cs.Count; i++)
             {
                 for (int j = i + 1; j < cs.Count; j++)
