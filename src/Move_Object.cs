@@ -117,7 +117,7 @@ public class Move_Object : MonoBehaviour {
             float RW  = Mathf.SmoothDamp(Hit_Object.transform.rotation.w, Point_Object_Move.rotation.w, ref rwVelocity, smoothTimeR);
 
             Hit_Object.GetComponent<Rigidbody>().transform.position = new Vector3(X, Y, Z);
-            Hit_Object.GetComponent<Rigidbody>().transform.rotation = new Quaternion(RX, RY, RZ, RW);
+            Hit_Object.GetComponent<Rigidbody>().transform.rotation = new Quaternion(RX, RY, RZ, RW).normalized;
 
             Text_Up.SetActive(false);
             Text_Drop.SetActive(true);
@@ -142,10 +142,13 @@ public class Move_Object : MonoBehaviour {
         {
             Lock = false;
             Object_On_Point = false;
-            Hit_Object.GetComponent<Rigidbody>().useGravity = false;
-            Hit_Object.GetComponent<Rigidbody>().useGravity = true;
-            Hit_Object.GetComponent<Rigidbody>().isKinematic = false;
-            Hit_Object.GetComponent<Rigidbody>().AddForce(transform.forward * 2000);
+            if (Hit_Object != null)
+            {
+                Hit_Object.GetComponent<Rigidbody>().useGravity = false;
+                Hit_Object.GetComponent<Rigidbody>().useGravity = true;
+                Hit_Object.GetComponent<Rigidbody>().isKinematic = false;
+                Hit_Object.GetComponent<Rigidbody>().AddForce(transform.forward * 2000);
+            }
             Hit_Object = null;
             Text_Up.SetActive(false);
             Text_Drop.SetActive(false);

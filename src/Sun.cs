@@ -27,7 +27,7 @@ public class Sun : MonoBehaviour {
           if (Rot > max)
             {
             i = 0.01f;
-            RenderSettings.skybox.color = new Color(U, U, U);
+            RenderSettings.skybox.color = new Color(U / 255f, U / 255f, U / 255f);
          }
     }
 }

@@ -17,6 +17,15 @@ namespace UnityEngine
     public record struct Quaternion(float x, float y, float z, float w)
     {
         public static Quaternion identity => new Quaternion(0, 0, 0, 1);
+
+        public Quaternion normalized
+        {
+            get
+            {
+                float m = MathF.Sqrt(x * x + y * y + z * z + w * w);
+                return m < 1e-6f ? identity : new Quaternion(x / m, y / m, z / m, w / m);
+            }
+        }
     }
 
     public record struct Ray(Vector3 origin, Vector3 direction);

@@ -270,7 +270,13 @@ public class LevelTests
         Assert.Equal(default, box.GetComponent<Rigidbody>().velocity);
         Assert.False(box.GetComponent<Object_kick>().Object_Kick);
 
-        Do("walk -10 0 0", "key E", "wait 0.04", "key E", "wait 0.04", "walk 0 0 0", "key E", "wait 0.04");
+        var stderr = Console.Error;
+        var errors = new StringWriter();
+        Console.SetError(errors);
+        Do("walk -10 0 0", "key E", "wait 0.04", "key E", "wait 0.04");
+        Console.SetError(stderr);
+        Assert.Equal("", errors.ToString());
+        Do("walk 0 0 0", "key E", "wait 0.04");
         Assert.Same(box.transform, Of<Move_Object>("Player").Hit_Object);
     }
 
@@ -361,7 +367,7 @@ public class LevelTests
         sun.transform.localEulerAngles = new Vector3(0, 0, 309.9f);
         Do("wait 0.02");
         Assert.Equal(0.01f, sun.i);
-        Assert.Equal(new Color(131, 131, 131), RenderSettings.skybox.color);
+        Assert.Equal(new Color(131 / 255f, 131 / 255f, 131 / 255f), RenderSettings.skybox.color);
     }
 
     [Fact]
