@@ -129,11 +129,9 @@ public class Move_Object : MonoBehaviour {
     //Получение object
     void Give_Object()
     {
-        bool IS_true = true;
-
         // The first press only arms a pickup. A press while armed or carrying releases the object
         // with a 2000 push along the player's forward.
-        if (Lock != IS_true && Object_On_Point != IS_true)
+        if (Lock != true && Object_On_Point != true)
         {
             Lock = true;
             ray = Сamera.ScreenPointToRay(Input.mousePosition);
@@ -144,7 +142,6 @@ public class Move_Object : MonoBehaviour {
             Object_On_Point = false;
             if (Hit_Object != null)
             {
-                Hit_Object.GetComponent<Rigidbody>().useGravity = false;
                 Hit_Object.GetComponent<Rigidbody>().useGravity = true;
                 Hit_Object.GetComponent<Rigidbody>().isKinematic = false;
                 Hit_Object.GetComponent<Rigidbody>().AddForce(transform.forward * 2000);
@@ -159,16 +156,13 @@ public class Move_Object : MonoBehaviour {
 
     void Drop_Object()
     {
-        bool IS_true = true;
-
         // Acts only while an object is carried. The push is ten times stronger than on E, and the
         // object is marked so Object_kick can crash it.
-        if (Lock == IS_true && Object_On_Point == IS_true)
+        if (Lock == true && Object_On_Point == true)
         {
             Lock = false;
             Object_On_Point = false;
             Hit_Object.GetComponent<Rigidbody>().isKinematic = false;
-            Hit_Object.GetComponent<Rigidbody>().useGravity = false;
             Hit_Object.GetComponent<Rigidbody>().useGravity = true;
             Hit_Object.GetComponent<Rigidbody>().AddForce(transform.forward * 20000);
             // Carried objects must have an Object_kick component.
