@@ -21,12 +21,11 @@ public class Spawn_Boom : MonoBehaviour {
     {
         while(Active == true)
         {
-            float Time = 0;
-            Time = Random.Range(first_Num, last_Num);
+            float Delay = Random.Range(first_Num, last_Num);
 
             // Waits a uniform random time between first_Num and last_Num, which is 0.25 to 2
             // seconds by default.
-            yield return new WaitForSeconds(Time);
+            yield return new WaitForSeconds(Delay);
 
             // Game is set on the prefab itself before Instantiate, so each copy carries it.
             Prefab.GetComponent<Boom>().Game = Game;
