@@ -2,7 +2,6 @@ using UnityEngine;
 using DalleDex;
 using UnityEngine.UI;
 using UnityStandardAssets.Characters.FirstPerson;
-using System;
 using UnityEngine.SceneManagement;
 
 
@@ -60,7 +59,7 @@ public class Spawn_LeveL_UP : MonoBehaviour {
         if (Room_Num != 0)
         {
             LeveL_int = Room_Num+1;
-            UI_Level.GetComponent<Text>().text = "LeveL " + Convert.ToString(LeveL_int);
+            UI_Level.GetComponent<Text>().text = "LeveL " + LeveL_int;
             Main_Points = Rooms[Room_Num - 1].GetComponent<Room>().Spawn_Levels_Up;
             Rooms[Room_Num - 1].GetComponent<Room>().Objects.SetActive(true);
             Rooms[Room_Num - 1].GetComponent<Room>().Enemys.SetActive(true);
@@ -87,7 +86,7 @@ public class Spawn_LeveL_UP : MonoBehaviour {
             
             LeveL_int++;
 
-            UI_Level.GetComponent<Text>().text = "LeveL "+ Convert.ToString(LeveL_int);
+            UI_Level.GetComponent<Text>().text = "LeveL "+ LeveL_int;
 
             // The room is indexed before Room_Num grows, so Rooms needs one entry per level-up.
             Rooms[Room_Num].GetComponent<Room>().Objects.SetActive(true);
@@ -99,11 +98,10 @@ public class Spawn_LeveL_UP : MonoBehaviour {
             Rooms[Room_Num].GetComponent<Room>().Door.GetComponent<Animation>().Play("O_D");                          
             Room_Num++;
 
-            int Num = 0;
             // The furthest room is kept across sessions and only ever raised. GetInt returns 0
             // when the key is absent.
-            Num = PlayerPrefs.GetInt("_Player_Stop_LeveL");
-            if (Room_Num > Num)
+            int Saved_Room = PlayerPrefs.GetInt("_Player_Stop_LeveL");
+            if (Room_Num > Saved_Room)
             {
                 PlayerPrefs.SetInt("_Player_Stop_LeveL", Room_Num);
                 PlayerPrefs.Save();
@@ -121,7 +119,6 @@ public class Spawn_LeveL_UP : MonoBehaviour {
             Spawn();
         }
         else
-            if (Random_Number != Last_Spawn_Point )
         {                 
           // UI is assigned on the prefab before copying, so the new pickup carries it.
           Prefab.GetComponent<Trigger_LeveL_UP>().UI = UI;
@@ -139,14 +136,13 @@ public class Spawn_LeveL_UP : MonoBehaviour {
         Destroy(_oldUIGO.gameObject);
 
         int Num = 0;
-        int CountPoint = 1;
-        CountPoint = Main_Points.childCount;
+        int CountPoint = Main_Points.childCount;
     
         // Points is rebuilt in child order each time the room changes.
         Points = new Transform[CountPoint];
 
-       GameObject UI = Instantiate(Prefab, _spawnCenterFor3DUI.transform.position, _spawnCenterFor3DUI.transform.rotation);
-        UI.transform.SetParent(_spawnCenterFor3DUI.transform);
+       GameObject _newUIGO = Instantiate(Prefab, _spawnCenterFor3DUI.transform.position, _spawnCenterFor3DUI.transform.rotation);
+        _newUIGO.transform.SetParent(_spawnCenterFor3DUI.transform);
 
         while (Num != CountPoint)
         {
