@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -77,13 +76,12 @@ public class Timer : MonoBehaviour {
 
     public void Seconds_Plus()
     {
-        // This carries into minutes, for example 1:50 gives 65 seconds, then -5, then 5, so 2:05.
+        // This carries into minutes, for example 1:50 gives 65 seconds, then 5, so 2:05.
         Seconds = Seconds + 15;
         if (Seconds > 59)
         {
             Minutes++;
-            Seconds = 60 - Seconds;
-            Seconds = -Seconds;
+            Seconds = Seconds - 60;
         }
         UI_Text.GetComponent<Text>().text = string.Format("{0:D2}", Minutes) + ":" + string.Format("{0:D2}", Seconds);
     }
@@ -122,8 +120,8 @@ public class Timer : MonoBehaviour {
 
 
         // The final score and level are read from Spawn_LeveL_UP.
-        UI_Text_Score.GetComponent<Text>().text = "Score: " + Convert.ToString(GetComponent<Spawn_LeveL_UP>().LeveL);
-        UI_Text_LeveL.GetComponent<Text>().text = "LeveL: " + Convert.ToString(GetComponent<Spawn_LeveL_UP>().LeveL_int);
+        UI_Text_Score.GetComponent<Text>().text = "Score: " + GetComponent<Spawn_LeveL_UP>().LeveL;
+        UI_Text_LeveL.GetComponent<Text>().text = "LeveL: " + GetComponent<Spawn_LeveL_UP>().LeveL_int;
         Cursor.visible = true;
         Cursor.lockState = CursorLockMode.None;
         
