@@ -113,7 +113,7 @@ public static class Level
         var game = New("Game", null);
         var rooms = new GameObject[11];
         var spawns = new GameObject[11];
-        for (int i = 0; i <= 10; i++)
+        for (int i = 0; i < rooms.Length; i++)
         {
             float z = 40 * i;
             rooms[i] = New("Room_" + i, null, 0, 0, z);
